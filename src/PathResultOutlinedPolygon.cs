@@ -1,0 +1,115 @@
+using System;
+using ContamBase.nsIcons;
+using OpenTK;
+using ContamBase.nsUnits;
+using OpenGLViewModel;
+
+
+
+namespace Contam_Results_Viewer
+{
+    public class PathResultOutlinedPolygon : FlowResultArrow, ShapePrimitives.ITooltip
+    {
+        public Path Path;
+        public clsIcon Icon;
+        public PathResultOutlinedPolygon(int CellRadius, Vector2 ArrowCenter, AnimationController AnimController) :
+            base(CellRadius, ArrowCenter, AnimController)
+        {
+        }
+        #region ITooltip Members
+        public string Tooltip
+        {
+            get
+            {
+                UnitStrings unit = new UnitStrings();
+
+                string dir1String;
+                string dir2String;
+                //Get the reverse directions for drawing the arrows
+                Path.path_direction dir1 = Path.dir;
+                if (Path.Flow0Result < 0)
+                {
+                    dir1 += 3;
+                }
+                if (dir1 > Path.path_direction.SE)
+                {
+                    dir1 -= 6;
+                }
+                Path.path_direction dir2 = Path.dir;
+                if (Path.PressureDiffResult < 0)
+                {
+                    dir2 += 3;
+                }
+                if (dir2 > Path.path_direction.SE)
+                {
+                    dir2 -= 6;
+                }
+
+                switch (dir1)
+                {
+                    case Path.path_direction.E:
+                    case Path.path_direction.SE:
+                        dir1String = "V";
+                        break;
+                    case Path.path_direction.S:
+                        dir1String = "<";
+                        break;
+                    case Path.path_direction.N:
+                    case Path.path_direction.NE:
+                        dir1String = "^";
+                        break;
+                    default:
+                        dir1String = ">";
+                        break;
+                }
+
+                switch (dir2)
+                {
+                    case Path.path_direction.E:
+                    case Path.path_direction.SE:
+                        dir2String = "V";
+                        break;
+                    case Path.path_direction.S:
+                        dir2String = "<";
+                        break;
+                    case Path.path_direction.N:
+                    case Path.path_direction.NE:
+                        dir2String = "^";
+                        break;
+                    default:
+                        dir2String = ">";
+                        break;
+                }
+
+                double value1String = Path.Flow0Result;
+                if (value1String < 0)
+                {
+                    value1String = -value1String;
+                }
+                value1String = FlowConverter.UnitConvert(value1String, MainWindowViewModel.project.FlowUnits, UnitDirection.ConvertFrom);
+
+
+                double value2String = Path.PressureDiffResult;
+                if (value2String < 0)
+                {
+                    value2String = -value2String;
+                }
+                
+                value2String = PressureDiffConverter.UnitConvert(value2String, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.ConvertFrom);
+
+                return "Path (" + Path.nr.ToString() + ")" + Environment.NewLine + "Flow: " + dir1String + " " + NumberFormater.Format(value1String) + " " +
+                    unit.Flow[(int)(MainWindowViewModel.project.FlowUnits)] + Environment.NewLine +
+                    "Pd: " + dir2String + " " + NumberFormater.Format(value2String) + " " +
+                    unit.PressureDifference[(int)(MainWindowViewModel.project.PressureDiffUnits)];
+            }
+            set
+            {
+
+            }
+        }
+        #endregion
+
+
+
+    }
+}

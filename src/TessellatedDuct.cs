@@ -1,0 +1,109 @@
+using System;
+using ContamBase.nsIcons;
+using ContamBase.nsUnits;
+using ShapePrimitives;
+using OpenGLViewModel._2D;
+
+namespace Contam_Results_Viewer
+{
+   public class TessellatedDuct:OutlinedTessellatedPolygon2D,ITooltip
+    {
+
+        #region Data Members
+        public Duct Duct;
+        #endregion
+
+        #region ITooltip Members
+        public string Tooltip
+        {
+            get
+            {
+                UnitStrings unit = new UnitStrings();
+
+                string dir1String;
+                string dir2String;
+                //Get the reverse directions for drawing the arrows
+                Path.path_direction dir1 = Duct.dir;
+                if (Duct.Flow0Result < 0)
+                {
+                    dir1 += 3;
+                }
+                if (dir1 > Path.path_direction.SE)
+                {
+                    dir1 -= 6;
+                }
+                Path.path_direction dir2 = Duct.dir;
+                if (Duct.PressureDiffResult < 0)
+                {
+                    dir2 += 3;
+                }
+                if (dir2 > Path.path_direction.SE)
+                {
+                    dir2 -= 6;
+                }
+                switch (dir1)
+                {
+                    case Path.path_direction.E:
+                    case Path.path_direction.SE:
+                        dir1String = "V";
+                        break;
+                    case Path.path_direction.S:
+                        dir1String = "<";
+                        break;
+                    case Path.path_direction.N:
+                    case Path.path_direction.NE:
+                        dir1String = "^";
+                        break;
+                    default:
+                        dir1String = ">";
+                        break;
+                }
+
+                switch (dir2)
+                {
+                    case Path.path_direction.E:
+                    case Path.path_direction.SE:
+                        dir2String = "V";
+                        break;
+                    case Path.path_direction.S:
+                        dir2String = "<";
+                        break;
+                    case Path.path_direction.N:
+                    case Path.path_direction.NE:
+                        dir2String = "^";
+                        break;
+                    default:
+                        dir2String = ">";
+                        break;
+                }
+
+                double value1String = Duct.Flow0Result;
+                if (value1String < 0)
+                {
+                    value1String = -value1String;
+                }
+                value1String = FlowConverter.UnitConvert(value1String, MainWindowViewModel.project.FlowUnits, UnitDirection.ConvertFrom);
+
+                double value2String = Duct.PressureDiffResult;
+                if (value2String < 0)
+                {
+                    value2String = -value2String;
+                }
+
+                value2String = PressureDiffConverter.UnitConvert(value2String, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.ConvertFrom);
+
+
+
+                return "Duct (" + Duct.nr.ToString() + ")" + Environment.NewLine + "Flow: " + dir1String + " " + NumberFormater.Format(value1String) + " " +
+                    unit.Flow[(int)(MainWindowViewModel.project.FlowUnits)] + Environment.NewLine +
+                    "Pd: " + dir2String + " " + NumberFormater.Format(value2String) + " " +
+                    unit.PressureDifference[(int)(MainWindowViewModel.project.PressureDiffUnits)];
+            }
+            set
+            {
+
+            }
+        }
+        #endregion
+    }
+}

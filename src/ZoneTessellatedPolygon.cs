@@ -1,0 +1,97 @@
+using System;
+using OpenGLViewModel._2D;
+using ContamBase.nsIcons;
+using ContamBase.nsUnits;
+using ContamBase.nsElements;
+using ShapePrimitives;
+
+namespace Contam_Results_Viewer
+{
+    public class ZoneTessellatedPolygon : TessellatedPolygon2D, IZonePointer, ShapePrimitives.ITooltip 
+    {
+        #region Data Members
+        Zone zone;
+        #endregion
+        #region Properties
+        public Zone Zone
+        {
+            get
+            {
+                return zone;
+            }
+            set
+            {
+                zone = value;
+            }
+        }
+
+        #endregion
+
+        #region Methods
+        #region ITooltip Members
+        public string Tooltip
+        {
+            get
+            {
+                string conc = "";
+                UnitStrings unit = new UnitStrings();
+                if (MainWindowViewModel.ContamNumber > 0 && Zone.ConcentrationResults != null)
+                {
+                    ConcentrationConverter converter = new ConcentrationConverter();
+                    ContamRVSpecies workingSpecies = (ContamRVSpecies)MainWindowViewModel.project.ContamElements.getCtmByIndex(MainWindowViewModel.ContamNumber - 1);
+                    UnitTypes unitType;
+                    string units;
+                    double value;
+                    unitType = workingSpecies.GetConcUnitType();
+                    switch (unitType)
+                    {
+                        case UnitTypes.M:
+                            units = unit.ConcentrationM[(int)workingSpecies.DefaultConcentrationUnits];
+                            ConcentrationConverter.SpeciesForConversion = workingSpecies;
+                            value = ConcentrationConverter.Unit_Convert_M(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
+                            break;
+                        case UnitTypes.MD:
+                            units = unit.ConcentrationMD[(int)workingSpecies.DefaultConcentrationUnits];
+                            ConcentrationConverter.SpeciesForConversion = workingSpecies;
+                            value = ConcentrationConverter.UnitConvert_All(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
+                            break;
+                        case UnitTypes.MP:
+                            units = unit.ConcentrationMP[(int)workingSpecies.DefaultConcentrationUnits];
+                            ConcentrationConverter.SpeciesForConversion = workingSpecies;
+                            value = ConcentrationConverter.Unit_Convert_MP(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
+                            break;
+                        default:
+                        case UnitTypes.MDP:
+                            units = unit.ConcentrationMDP[(int)workingSpecies.DefaultConcentrationUnits];
+                            ConcentrationConverter.SpeciesForConversion = workingSpecies;
+                            value = ConcentrationConverter.UnitConvert_All(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
+                            break;
+                        case UnitTypes.P:
+                            units = unit.ConcentrationP[(int)workingSpecies.DefaultConcentrationUnits];
+                            ConcentrationConverter.SpeciesForConversion = workingSpecies;
+                            value = ConcentrationConverter.Unit_Convert_P(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
+                            break;
+                        case UnitTypes.N:
+                            units = unit.ConcentrationN[(int)workingSpecies.DefaultConcentrationUnits];
+                            ConcentrationConverter.SpeciesForConversion = workingSpecies;
+                            value = ConcentrationConverter.Unit_Convert_N(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
+                            break;
+
+                    }
+                    conc = workingSpecies.Name + ": " + NumberFormater.Format(value) + " " + units + Environment.NewLine;
+                }
+                return "Zone (" + Zone.nr + ") " + Zone.Name + Environment.NewLine + conc + "T: " + NumberFormater.Format(TemperatureConverter.UnitConvert((double)Zone.TemperatureResult, MainWindowViewModel.project.TemperatureUnits, UnitDirection.ConvertFrom))+ " " +
+                    unit.Temperature[(int)(MainWindowViewModel.project.TemperatureUnits)] + Environment.NewLine + "P: " + NumberFormater.Format(PressureConverter.UnitConvert((double)Zone.PressureResult, MainWindowViewModel.project.PressureUnits, UnitDirection.ConvertFrom) ) + " " +
+                    unit.Pressure[(int)MainWindowViewModel.project.PressureUnits];
+            }
+            set 
+            {
+                
+            }
+        }
+
+        #endregion
+
+        #endregion
+    }
+}
