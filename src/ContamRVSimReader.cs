@@ -1,14 +1,9 @@
 using System;
 using ContamBase;
-using ContamRVUserInterface;
 using ContamBase.nsIcons;
 using ContamBase.nsDate;
 using ContamBase.nsElements;
-using ContamRVUserInterface.nsIcons;
 using ContamBase.nsLibraries;
-using FileSystemInterface;
-using System.IO;
-using ContamBase.nsSystem;
 
 
 namespace Contam_Results_Viewer

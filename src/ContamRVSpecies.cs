@@ -3,7 +3,6 @@ using ContamBase;
 using ContamBase.nsElements;
 using ContamBase.nsUnits;
 using ContamBase.nsLevel;
-using ContamBase.nsLibrary;
 
 
 namespace Contam_Results_Viewer

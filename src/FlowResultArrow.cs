@@ -7,7 +7,6 @@ using OpenGLViewModel._2D;
 using System.Collections.ObjectModel;
 
 using ContamBase.nsUnits;
-using ContamRVUserInterface;
 using OpenGLViewModel;
 
 

@@ -5,11 +5,8 @@ using ContamBase.nsIcons;
 using OpenTK.Graphics.OpenGL;
 using ContamBase;
 using ContamBase.nsUnits;
-using ContamRVUserInterface;
-using ContamRVUserInterface.nsIcons;
 
 using OpenGLViewModel;
-using ContamRVUserInterface.nsSim;
 using ShapePrimitives;
 
 
