@@ -13,7 +13,6 @@ using System.Windows.Shapes;
 using Contam_Results_Viewer.Commands;
 using System.Windows.Media.Media3D;
 using ContamBase;
-using ContamResultsViewerVM;
 #endregion
 
 
@@ -404,7 +403,7 @@ namespace Contam_Results_Viewer
         {
             if (MainWindowViewModel.project != null)
             {
-                if (vm.PlayingState == BuildingSlice.ePlayingState.Playing)
+                if (vm.PlayingState == MainWindowViewModel.PlayingStates.Playing)
                 {
                     playerPlaying = false;
                     vm.Pause();
@@ -634,7 +633,7 @@ namespace Contam_Results_Viewer
         {
             if (MainWindowViewModel.project != null)
             {
-                if (vm.PlayingState == BuildingSlice.ePlayingState.Playing)
+                if (vm.PlayingState == MainWindowViewModel.PlayingStates.Playing)
                 {
                     playerPlaying = false;
                     vm.Pause();
@@ -822,7 +821,7 @@ namespace Contam_Results_Viewer
                 }
                 if (vm.RxrFileName.Length > 0)
                 {
-                    if (MainWindowViewModel.project.Results.ReadRxr(vm.RxrFileName, MainWindowViewModel.project.ZoneList))
+                    if (!MainWindowViewModel.project.Results.ReadRxr(vm.RxrFileName, MainWindowViewModel.project.ZoneList))
                     {
                         if (File.Exists(vm.SimFilePath.Substring(0, vm.SimFilePath.Length - 4) + ".rz1"))
                         {

@@ -1794,7 +1794,7 @@ namespace Contam_Results_Viewer
 							}
 							else
 							{
-								string Noslash = Path.GetFileName(this.cPrjFilepath);
+								string Noslash = System.IO.Path.GetFileName(this.cPrjFilepath);
 								this.simFilePath = string.Empty;
 								this.UpdateDisplay();
 							}
@@ -2468,6 +2468,8 @@ namespace Contam_Results_Viewer
 					Conconcentrationranges,
 					this.AnimController);
 				this.BuildingSliceControls.Insert(0, bsv);
+				bsv.CloseSlice += this.bsv_CloseSlice;
+				bsv.LevelChange += this.SliceControl_LevelChange;
 			}
 			
 			this.UpdateDisplay();
