@@ -14,11 +14,6 @@ namespace Contam_Results_Viewer
         public DisplayOptions()
         {
             this.InitializeComponent();
-            Window main = Application.Current != null ? Application.Current.MainWindow : null;
-            if (main != null && main != this && main.IsLoaded)
-            {
-                this.Owner = main;
-            }
         }
         #endregion
 

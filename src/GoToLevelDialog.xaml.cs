@@ -13,11 +13,6 @@ namespace Contam_Results_Viewer
         public GoToLevelDialog()
         {
             this.InitializeComponent();
-            Window main = Application.Current != null ? Application.Current.MainWindow : null;
-            if (main != null && main != this && main.IsLoaded)
-            {
-                this.Owner = main;
-            }
         }
         #endregion
 

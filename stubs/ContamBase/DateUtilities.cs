@@ -79,18 +79,6 @@ namespace ContamBase.nsDate
 			return true;
 		}
 
-		/// <summary>As TryStringDateToIntDate; throws FormatException on text that is not a date.</summary>
-		public static short StringDateToIntDate(string text)
-		{
-			short day;
-			if (!TryStringDateToIntDate(text, out day))
-			{
-				throw new FormatException("\"" + text + "\" is not a date like Jan01.");
-			}
-
-			return day;
-		}
-
 		private static int Wrap(int day)
 		{
 			return ((day - 1) % 365 + 365) % 365 + 1;

@@ -163,11 +163,7 @@ namespace ContamBase
 				int unitCount = ConcentrationConverter.UnitNames(s.GetConcUnitType()).Length;
 				s.DefaultConcentrationUnits = (short)(ucc >= 0 && ucc < unitCount ? ucc : 0);
 
-				string description = this.Line("species description").Trim();
-				if (plain != null)
-				{
-					plain.Description = description;
-				}
+				this.Line("species description");
 
 				if (byNumber.ContainsKey(nr))
 				{

@@ -33,7 +33,6 @@ namespace ContamBase.nsElements
 		public Species()
 		{
 			this.Name = string.Empty;
-			this.Description = string.Empty;
 		}
 
 		#region Properties
@@ -41,8 +40,6 @@ namespace ContamBase.nsElements
 		public int nr { get; set; }
 
 		public string Name { get; set; }
-
-		public string Description { get; set; }
 
 		public short DefaultConcentrationUnits { get; set; }
 
@@ -97,7 +94,6 @@ namespace ContamBase.nsElements
 				if (from != null)
 				{
 					to.nr = from.nr;
-					to.Description = from.Description;
 				}
 			}
 

@@ -65,17 +65,5 @@ namespace ContamBase.nsTime
 			seconds = total;
 			return true;
 		}
-
-		/// <summary>As TryStringTimeToIntTime; throws FormatException on text that is not a time.</summary>
-		public static int StringTimeToIntTime(string text)
-		{
-			int seconds;
-			if (!TryStringTimeToIntTime(text, out seconds))
-			{
-				throw new FormatException("\"" + text + "\" is not a time like 13:05:00.");
-			}
-
-			return seconds;
-		}
 	}
 }

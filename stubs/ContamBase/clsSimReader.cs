@@ -279,9 +279,6 @@ namespace ContamBase
 		/// <summary>Number of days of the run.</summary>
 		public int OverallDeltaDays { get; private set; }
 
-		/// <summary>Time step of the run in seconds, as the results file gives it.</summary>
-		public int TimeStep { get; private set; }
-
 		/// <summary>Number of time steps in the results.</summary>
 		public int NumberOfTimeSteps
 		{
@@ -375,7 +372,6 @@ namespace ContamBase
 			this.LinkDataAvailable = data.Link;
 			this.StartDate = data.StartDay;
 			this.OverallDeltaDays = data.NDays;
-			this.TimeStep = data.Dt;
 			this.AmbientConcentrations = new float[data.NCtm];
 
 			this.time_index = 1;
@@ -396,7 +392,6 @@ namespace ContamBase
 			this.ZoneFlowDataAvailable = this.ZoneMassDataAvailable = this.LinkDataAvailable = false;
 			this.StartDate = 0;
 			this.OverallDeltaDays = 0;
-			this.TimeStep = 0;
 			this.date = 0;
 			this.nstep = 0;
 			this.time_index = 0;
