@@ -832,7 +832,7 @@ namespace Contam_Results_Viewer
                             dlg.Title = "Select a RZ1 file.";
                             dlg.Filter = "Contam 1D results file (*.rz1)|*.rz1";
                             dlg.FilterIndex = 1;
-                            dlg.FileName = dlg.FileName.Substring(0, dlg.FileName.Length - 4) + ".rz1";
+                            dlg.FileName = vm.RxrFileName.Substring(0, vm.RxrFileName.Length - 4) + ".rz1";
                             bool? result = dlg.ShowDialog();
                             if (result.HasValue && result.Value == true)
                             {
