@@ -140,13 +140,7 @@ namespace Contam_Results_Viewer
             bool ShowPathFlows, bool ShowTermFlows, bool ShowDuctFlows, bool OneDZoneDisplay,
             ObservableCollection<Range> ConcentrationRanges, AnimationController AnimController)
         {
-            this.Project = Project;
-            this.MaxCol = MaxCol;
-            this.MaxRow = MaxRow;
-            this.DisplayType = DisplayType;
-            this.ShowPathFlows = ShowPathFlows;
-            this.ShowTermFlows = ShowTermFlows;
-            this.ShowDuctFlows = ShowDuctFlows;
+            KeepSettings(Project, MaxCol, MaxRow, DisplayType, ShowPathFlows, ShowTermFlows, ShowDuctFlows);
             this.OneDZoneDisplay = OneDZoneDisplay;
             this.ConcentrationRanges = ConcentrationRanges;
             this.AnimController = AnimController;
@@ -218,13 +212,7 @@ namespace Contam_Results_Viewer
         public void LoadVerticalSlice(clsProject Project, int Number, bool XSlice, enuDirection Dir, int MaxCol, int MaxRow,
             eDisplayType DisplayType, float Zoom, bool ShowPathFlows, bool ShowTermFlows, bool ShowDuctFlows)
         {
-            this.Project = Project;
-            this.MaxCol = MaxCol;
-            this.MaxRow = MaxRow;
-            this.DisplayType = DisplayType;
-            this.ShowPathFlows = ShowPathFlows;
-            this.ShowTermFlows = ShowTermFlows;
-            this.ShowDuctFlows = ShowDuctFlows;
+            KeepSettings(Project, MaxCol, MaxRow, DisplayType, ShowPathFlows, ShowTermFlows, ShowDuctFlows);
             AnimController = Mwvm.AnimController;
             Level = null;
             Name = (XSlice ? "Column " : "Row ") + Number + " looking " + Dir;
@@ -287,6 +275,17 @@ namespace Contam_Results_Viewer
             }
             Lines.Add(NewLine(0, 0, (Length + 1) * CellSize, 0, Colors.Black));
             this.Zoom = Zoom;
+        }
+
+        void KeepSettings(clsProject Project, int MaxCol, int MaxRow, eDisplayType DisplayType, bool ShowPathFlows, bool ShowTermFlows, bool ShowDuctFlows)
+        {
+            this.Project = Project;
+            this.MaxCol = MaxCol;
+            this.MaxRow = MaxRow;
+            this.DisplayType = DisplayType;
+            this.ShowPathFlows = ShowPathFlows;
+            this.ShowTermFlows = ShowTermFlows;
+            this.ShowDuctFlows = ShowDuctFlows;
         }
 
         int CellZone(int Row, int Col)
