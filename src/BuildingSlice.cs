@@ -486,11 +486,7 @@ namespace Contam_Results_Viewer
                 oglDuct Bar = new oglDuct();
                 Bar.SetDrawFunction(OutlinedPolygon2DDrawFunction.Draw);
                 Bar.Duct = Duct;
-                float w = EastWest ? Half : Width, h = EastWest ? Width : Half;
-                Bar.Points.Add(new Vector2(Centre.X - w, Centre.Y - h));
-                Bar.Points.Add(new Vector2(Centre.X + w, Centre.Y - h));
-                Bar.Points.Add(new Vector2(Centre.X + w, Centre.Y + h));
-                Bar.Points.Add(new Vector2(Centre.X - w, Centre.Y + h));
+                AddBox(Bar.Points, Centre, EastWest ? Half : Width, EastWest ? Width : Half);
                 Bar.SetColor(Colors.LightSteelBlue);
                 DuctShapes.Add(Bar);
             }
@@ -534,6 +530,17 @@ namespace Contam_Results_Viewer
         }
 
         /// <summary>
+        /// The corners of a box of half width w and half height h around Centre.
+        /// </summary>
+        static void AddBox(ObservableCollection<Vector2> Points, Vector2 Centre, float w, float h)
+        {
+            Points.Add(new Vector2(Centre.X - w, Centre.Y - h));
+            Points.Add(new Vector2(Centre.X + w, Centre.Y - h));
+            Points.Add(new Vector2(Centre.X + w, Centre.Y + h));
+            Points.Add(new Vector2(Centre.X - w, Centre.Y + h));
+        }
+
+        /// <summary>
         /// A junction (158-161) or a terminal (162-164): a small box, and a flow arrow for a terminal.
         /// </summary>
         void AddJunction(clsIcon Icon, Vector2 Centre)
@@ -543,10 +550,7 @@ namespace Contam_Results_Viewer
             JctOutlinePolygon Box = new JctOutlinePolygon();
             Box.SetDrawFunction(OutlinedPolygon2DDrawFunction.Draw);
             Box.Jct = Jct;
-            Box.Points.Add(new Vector2(Centre.X - Half, Centre.Y - Half));
-            Box.Points.Add(new Vector2(Centre.X + Half, Centre.Y - Half));
-            Box.Points.Add(new Vector2(Centre.X + Half, Centre.Y + Half));
-            Box.Points.Add(new Vector2(Centre.X - Half, Centre.Y + Half));
+            AddBox(Box.Points, Centre, Half, Half);
             Box.SetColor(Colors.White);
             Junctions.Add(Box);
             if (Icon.icon >= 162)
