@@ -2375,24 +2375,30 @@ namespace Contam_Results_Viewer
 
 			MenuItem LevelUp = new MenuItem();
 			LevelUp.Header = "Go To The Level _Above";
-			LevelUp.Click += this.levelup_Click;
 			LevelUp.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Left;
 			LevelUp.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
 			if (firstLevel)
 			{
 				LevelUp.Command = MainWindowCommandClass.commLevelUp;
 			}
+			else
+			{
+				LevelUp.Click += this.levelup_Click;
+			}
 
 			LevelMenuItem.Items.Add(LevelUp);
 
 			MenuItem LevelDown = new MenuItem();
 			LevelDown.Header = "Go To The Level _Below";
-			LevelDown.Click += this.leveldown_Click;
 			LevelDown.HorizontalContentAlignment = System.Windows.HorizontalAlignment.Left;
 			LevelDown.VerticalContentAlignment = System.Windows.VerticalAlignment.Center;
 			if (firstLevel)
 			{
 				LevelDown.Command = MainWindowCommandClass.commLevelDown;
+			}
+			else
+			{
+				LevelDown.Click += this.leveldown_Click;
 			}
 
 			LevelMenuItem.Items.Add(LevelDown);

@@ -1,4 +1,4 @@
-// Stand-in for OpenTK 1.x's TextPrinter and TextQuality (OpenTK.Compatibility), which OpenTK 2.0.0 no longer ships:
+// Stand-in for OpenTK 1.x's TextPrinter and TextQuality (OpenTK.Compatibility), a separate assembly not in the OpenTK 2.0.0 package nor served here:
 // written from its callers in ContamRV. Text is rasterised with System.Drawing into an alpha texture (cached per text
 // and font) and drawn as a textured quad in the wanted colour.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in for OpenTK 1.x's GLControl (OpenTK.GLControl.dll), which OpenTK 2.0.0 no longer ships: written from its callers in ContamRV.
+// Stand-in for OpenTK 1.x's GLControl (OpenTK.GLControl.dll), a separate assembly not in the OpenTK 2.0.0 package nor served here: written from its callers in ContamRV.
 // A WinForms control with an OpenGL context on its own window (Windows only, as the viewer is).
 using System;
 using System.Windows.Forms;
