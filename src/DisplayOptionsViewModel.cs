@@ -18,6 +18,8 @@ namespace Contam_Results_Viewer
     {
         #region Data Members
         private readonly clsProject project;
+        private readonly ContamRVSimReader.MaxFlowInfo maxFlowInfo;
+        private readonly ContamRVSimReader.MaxPressureInfo maxPressureInfo;
         private readonly List<DisplayRangeList> speciesLists = new List<DisplayRangeList>();
         private int contamNumber;
         private bool switchingSpecies;
@@ -33,9 +35,8 @@ namespace Contam_Results_Viewer
             ObservableCollection<Range> pressure, ContamRVSimReader.MaxPressureInfo maxPressureInfo)
         {
             this.project = project;
-            this.MaxFlowInfo = maxFlowInfo;
-            this.MaxPressureInfo = maxPressureInfo;
-            this.ConcentrationRangeLists = concentration ?? new ObservableCollection<ObservableCollection<Range>>();
+            this.maxFlowInfo = maxFlowInfo;
+            this.maxPressureInfo = maxPressureInfo;
             this.SpeciesNames = new List<string>();
             UnitStrings names = new UnitStrings();
 
@@ -45,7 +46,7 @@ namespace Contam_Results_Viewer
                 ContamRVSpecies rvSpecies = species as ContamRVSpecies;
                 this.SpeciesNames.Add(species.Name);
                 this.speciesLists.Add(new DisplayRangeList(
-                    i < this.ConcentrationRangeLists.Count ? this.ConcentrationRangeLists[i] : null,
+                    concentration != null && i < concentration.Count ? concentration[i] : null,
                     UnitNamesOf(names, species.GetConcUnitType()), species.DefaultConcentrationUnits, species,
                     ConcentrationConverter.UnitConvert, l => DescribeSpeciesMaximum(rvSpecies, l)));
             }
@@ -87,7 +88,6 @@ namespace Contam_Results_Viewer
                 // while the unit list is swapped, the ComboBox's passing selections must not reach the new species
                 this.contamNumber = value;
                 this.switchingSpecies = true;
-                this.OnPropertyChanged("ContamNumber");
                 this.OnPropertyChanged("SelectedSpeciesIndex");
                 this.OnPropertyChanged("Concentration");
                 this.OnPropertyChanged("ConcentrationUnitNames");
@@ -140,9 +140,6 @@ namespace Contam_Results_Viewer
 
         public DisplayRangeList Airflow { get; private set; }
 
-        /// <summary>The species range lists handed in (edited in place).</summary>
-        public ObservableCollection<ObservableCollection<Range>> ConcentrationRangeLists { get; private set; }
-
         public ObservableCollection<Range> PressureRangeList { get { return this.Pressure.Ranges; } }
 
         public ObservableCollection<Range> TemperatureRangeList { get { return this.Temperature.Ranges; } }
@@ -150,10 +147,6 @@ namespace Contam_Results_Viewer
         public ObservableCollection<Range> DensityRangeList { get { return this.Density.Ranges; } }
 
         public ObservableCollection<Range> AirflowRangeList { get { return this.Airflow.Ranges; } }
-
-        public ContamRVSimReader.MaxFlowInfo MaxFlowInfo { get; private set; }
-
-        public ContamRVSimReader.MaxPressureInfo MaxPressureInfo { get; private set; }
         #endregion
 
         #region Methods
@@ -213,14 +206,14 @@ namespace Contam_Results_Viewer
 
         private string DescribePressureMaximum(DisplayRangeList list)
         {
-            ContamRVSimReader.MaxPressureInfo m = this.MaxPressureInfo;
+            ContamRVSimReader.MaxPressureInfo m = this.maxPressureInfo;
             return m == null ? "Maximum: not found." : "Largest absolute zone pressure: " + list.ToDisplay(m.MaxAbs) + " on "
                 + m.MaxDate + " in zone " + m.MaxZoneNumber + " on level " + m.MaxLevelName + ".";
         }
 
         private string DescribeFlowMaximum(DisplayRangeList list)
         {
-            ContamRVSimReader.MaxFlowInfo m = this.MaxFlowInfo;
+            ContamRVSimReader.MaxFlowInfo m = this.maxFlowInfo;
             return m == null ? "Maximum: not found." : "Largest flow: " + list.ToDisplay(m.MaxFlow) + " on " + m.MaxFlowDate
                 + " through " + m.MaxFlowType + " " + m.MaxFlowNumber + " on level " + m.MaxFlowLevelName + "."
                 + Environment.NewLine + "Largest pressure difference: " + this.Pressure.ToDisplay(m.MaxAbsPressDiff) + " on "
@@ -349,7 +342,6 @@ namespace Contam_Results_Viewer
 
         public void RefreshMaximum()
         {
-            this.OnPropertyChanged("UnitName");
             this.OnPropertyChanged("MaximumText");
         }
         #endregion

@@ -15,8 +15,8 @@ namespace OpenGLViewModel._2D
     /// </summary>
     public interface IDrawableContainer
     {
-        ObservableCollection<OpenGLDrawable> IndividualThingsToDraw { get; set; }
-        ObservableCollection<ObservableCollection<OpenGLDrawable>> ListsofThingsToDraw { get; set; }
+        ObservableCollection<OpenGLDrawable> IndividualThingsToDraw { get; }
+        ObservableCollection<ObservableCollection<OpenGLDrawable>> ListsofThingsToDraw { get; }
     }
 
     #region Polygons
@@ -35,7 +35,7 @@ namespace OpenGLViewModel._2D
     }
 
     /// <summary>
-    /// A filled convex polygon with an outline (black unless set).
+    /// A filled convex polygon with a black outline.
     /// </summary>
     public class OutlinedPolygon2D : Polygon2D
     {
@@ -44,11 +44,6 @@ namespace OpenGLViewModel._2D
         public OutlinedPolygon2D()
         {
             SetDrawFunction(OutlinedPolygon2DDrawFunction.Draw);
-        }
-
-        public void SetOutlineColor(Color Color)
-        {
-            OutlineColor = Color;
         }
     }
 
@@ -68,11 +63,11 @@ namespace OpenGLViewModel._2D
         public ObservableCollection<Vector2> InitialPoints { get; set; }
 
         /// <summary>Outlines of the holes.</summary>
-        public List<ObservableCollection<Vector2>> Holes { get; set; }
+        public List<ObservableCollection<Vector2>> Holes { get; }
     }
 
     /// <summary>
-    /// A TessellatedPolygon2D with the outer outline and the holes' outlines drawn (black unless set).
+    /// A TessellatedPolygon2D with the outer outline and the holes' outlines drawn in black.
     /// </summary>
     public class OutlinedTessellatedPolygon2D : TessellatedPolygon2D
     {
@@ -81,11 +76,6 @@ namespace OpenGLViewModel._2D
         public OutlinedTessellatedPolygon2D()
         {
             SetDrawFunction(OutlinedTessellatedPolygon2DDrawFunction.Draw);
-        }
-
-        public void SetOutlineColor(Color Color)
-        {
-            OutlineColor = Color;
         }
     }
     #endregion
@@ -105,9 +95,6 @@ namespace OpenGLViewModel._2D
         {
             SetDrawFunction(Rectangle2DDrawFunction.Draw);
         }
-
-        public float Left { get { return left; } }
-        public float Top { get { return top; } }
 
         public void SetLeft(float Left)
         {
@@ -131,7 +118,7 @@ namespace OpenGLViewModel._2D
     }
 
     /// <summary>
-    /// A filled rectangle with an outline (black unless set).
+    /// A filled rectangle with a black outline.
     /// </summary>
     public class OutlinedRectangle2D : Rectangle2D
     {
@@ -140,11 +127,6 @@ namespace OpenGLViewModel._2D
         public OutlinedRectangle2D()
         {
             SetDrawFunction(OutlinedRectangle2DDrawFunction.Draw);
-        }
-
-        public void SetOutlineColor(Color Color)
-        {
-            OutlineColor = Color;
         }
     }
 
@@ -202,8 +184,8 @@ namespace OpenGLViewModel._2D
             SetDrawFunction(Container2DDrawFunction.Draw);
         }
 
-        public ObservableCollection<OpenGLDrawable> IndividualThingsToDraw { get; set; }
-        public ObservableCollection<ObservableCollection<OpenGLDrawable>> ListsofThingsToDraw { get; set; }
+        public ObservableCollection<OpenGLDrawable> IndividualThingsToDraw { get; }
+        public ObservableCollection<ObservableCollection<OpenGLDrawable>> ListsofThingsToDraw { get; }
 
         public float Left { get; private set; }
         public float Top { get; private set; }

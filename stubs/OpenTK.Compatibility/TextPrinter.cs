@@ -16,9 +16,6 @@ namespace OpenTK.Graphics
     /// </summary>
     public enum TextQuality
     {
-        Default = 0,
-        Low,
-        Medium,
         High
     }
 
@@ -39,14 +36,12 @@ namespace OpenTK.Graphics
 
         #region Data
         private const int MaxCached = 512;   // textures kept before the cache is emptied
-        private readonly TextQuality quality;
         private readonly Dictionary<string, CachedText> cache = new Dictionary<string, CachedText>();
         #endregion
 
         #region Constructor
         public TextPrinter(TextQuality quality)
         {
-            this.quality = quality;
         }
         #endregion
 
@@ -120,8 +115,7 @@ namespace OpenTK.Graphics
                     using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
                     {
                         g.Clear(Color.Transparent);
-                        g.TextRenderingHint = quality == TextQuality.Low ? TextRenderingHint.SingleBitPerPixelGridFit
-                            : quality == TextQuality.Medium ? TextRenderingHint.AntiAliasGridFit : TextRenderingHint.AntiAlias;
+                        g.TextRenderingHint = TextRenderingHint.AntiAlias;
                         g.DrawString(text, font, Brushes.White, 1f, 1f, format);
                     }
                     BitmapData data = bmp.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);

@@ -24,7 +24,7 @@ namespace OpenTK
         /// <param name="mode">Colour, depth and stencil bits, samples and buffers of the context.</param>
         public GLControl(GraphicsMode mode)
         {
-            this.mode = mode ?? GraphicsMode.Default;
+            this.mode = mode;
             SetStyle(ControlStyles.Opaque | ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint, true);
             DoubleBuffered = false;
         }
