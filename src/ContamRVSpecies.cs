@@ -95,6 +95,8 @@ namespace Contam_Results_Viewer
             aSpecies.MaxCCValue = this.MaxCCValue;
             aSpecies.MaxCCDate = this.MaxCCDate;
             aSpecies.MaxCCZoneNumber = this.MaxCCZoneNumber;
+            aSpecies.MaxCCLocationType = this.MaxCCLocationType;
+            aSpecies.MaxCCLevelName = this.MaxCCLevelName;
             if (ConcenRanges != null)
             {
                 foreach (Range r in ConcenRanges)
