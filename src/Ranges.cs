@@ -41,7 +41,7 @@ namespace Contam_Results_Viewer
                 // where x = step size, c = constant, num = logifaric scaling.
                 // e.g. m = 10(n+1)
                 mult = 100.0 / ((Max - Min) / NumberOfRanges);
-                double scaled = Max * mult;
+                double scaled = (Max - Min) * mult;
                 scaled = Convert.ToSingle(Math.Log10(scaled) + 1);
                 StepSize = scaled/NumberOfRanges;
             }
