@@ -339,7 +339,7 @@ namespace Contam_Results_Viewer
                                     switch (CurDirection)
                                     {
                                         case BuildingSlice.enuDirection.East: LastSide = BuildingSlice.enuWallSide.Left; movement--; break;
-                                        case BuildingSlice.enuDirection.West: LastSide = BuildingSlice.enuWallSide.Right; movement--; break;
+                                        case BuildingSlice.enuDirection.West: LastSide = BuildingSlice.enuWallSide.Right; movement++; break;
                                     }
                                     CurDirection = BuildingSlice.enuDirection.North;
                                     FollowWallNorth(ref row, ref col, startrow, startcol);
