@@ -122,8 +122,8 @@ namespace Contam_Results_Viewer
         /// </summary>
         public void FindBoundingBox()
         {
-            Xmin = float.MaxValue; Xmax = 0;
-            Ymin = float.MaxValue; Ymax = 0;
+            Xmin = float.MaxValue; Xmax = float.MinValue;
+            Ymin = float.MaxValue; Ymax = float.MinValue;
 
             foreach (var item in InitialPoints)
             {
