@@ -854,11 +854,6 @@ namespace Contam_Results_Viewer
 			top = 5;
 			foreach (BuildingSliceControl Slice in this.BuildingSliceControls)
 			{
-				if (Bottom == 0)
-				{
-					Bottom = 10+Slice.Height;
-				}
-
 				if (left + Slice.Width > this.GlControl.Width)  // is this going off the right side?
 				{
 					if (columnscounter > 1)			// are we not in the first column?
@@ -866,11 +861,11 @@ namespace Contam_Results_Viewer
 						// go to a new row
 						left = 160;  // place them all to be to the right of the legend
 						top += 5 + Slice.Height;
-						Bottom = top + 5 + Slice.Height;
 					}
 				}
 
-				RightMost = Slice.Width + 10;
+				RightMost = Math.Max(RightMost, Slice.Width + 10);
+				Bottom = Math.Max(Bottom, top + 5 + Slice.Height);
 
 				Slice.SetTop(top);
 				Slice.SetLeft(left);
