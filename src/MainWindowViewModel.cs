@@ -146,7 +146,7 @@ namespace Contam_Results_Viewer
 			set
 			{
 				this._1DzoneFlag = value;
-				this.OnPropertyChanged("oneDZoneFlag");
+				this.OnPropertyChanged("oneDzoneFlag");
 			}
 		}
 
