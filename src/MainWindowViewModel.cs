@@ -1809,6 +1809,11 @@ namespace Contam_Results_Viewer
 			}
 			else
 			{
+				// no project is open: drop the views of the one before
+				this.projectOpen = false;
+				this.BuildingSliceControls.Clear();
+				this.DrawingNeeded = true;
+
 				// clear the title to show no sim file is open
 				this.simFilePath = string.Empty;
 				this.cPrjFilepath = string.Empty;
