@@ -1177,35 +1177,35 @@ namespace Contam_Results_Viewer
 						switch (LegendUnits)
 						{
 							case UnitTypes.ConcentrationM:
-								LegendValue = ConcentrationConverter.Unit_Convert_M(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+								LegendValue = ConcentrationConverter.Unit_Convert_M(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 								break;
 							case UnitTypes.ConcentrationMD:
-								LegendValue = ConcentrationConverter.UnitConvert_All(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+								LegendValue = ConcentrationConverter.UnitConvert_All(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 								break;
 							case UnitTypes.ConcentrationMP:
-								LegendValue = ConcentrationConverter.Unit_Convert_MP(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+								LegendValue = ConcentrationConverter.Unit_Convert_MP(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 								break;
 							case UnitTypes.ConcentrationMDP:
 							default:
-								LegendValue = ConcentrationConverter.UnitConvert_All(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+								LegendValue = ConcentrationConverter.UnitConvert_All(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 								break;
 							case UnitTypes.ConcentrationP:
-								LegendValue = ConcentrationConverter.Unit_Convert_P(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+								LegendValue = ConcentrationConverter.Unit_Convert_P(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 								break;
 							case UnitTypes.ConcentrationN:
-								LegendValue = ConcentrationConverter.Unit_Convert_N(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+								LegendValue = ConcentrationConverter.Unit_Convert_N(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 								break;
 						}
 
 						break;
 					case BuildingSlice.eDisplayType.Pressures:
-						LegendValue = PressureConverter.UnitConvert(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+						LegendValue = PressureConverter.UnitConvert(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 						break;
 					case BuildingSlice.eDisplayType.Density:
-						LegendValue = DensityConverter.UnitConvert(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+						LegendValue = DensityConverter.UnitConvert(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 						break;
 					case BuildingSlice.eDisplayType.Temperatures:
-						LegendValue = TemperatureConverter.UnitConvert(r.Bottom, LegendDefaultUnit, UnitDirection.From);
+						LegendValue = TemperatureConverter.UnitConvert(r.Bottom, LegendDefaultUnit, UnitDirection.ConvertFrom);
 						break;
 				}
 
@@ -1251,7 +1251,7 @@ namespace Contam_Results_Viewer
 					txt.Left = 28;
 					txt.Top = height - 5;
 
-					txt.Text = NumberFormater.Format(FlowConverter.UnitConvert(r.Bottom, project.FlowUnits, UnitDirection.From));
+					txt.Text = NumberFormater.Format(FlowConverter.UnitConvert(r.Bottom, project.FlowUnits, UnitDirection.ConvertFrom));
 					this.Legend.IndividualThingsToDraw.Add(txt);
 				}
 			}

@@ -87,11 +87,11 @@ namespace Contam_Results_Viewer
 
                 tempflow = Term.FlowResult;
                 if (tempflow < 0) tempflow = -tempflow;
-                tempflow = FlowConverter.UnitConvert(tempflow, MainWindowViewModel.project.FlowUnits, UnitDirection.fromOut);
+                tempflow = FlowConverter.UnitConvert(tempflow, MainWindowViewModel.project.FlowUnits, UnitDirection.ConvertFrom);
 
                 temppd = Term.PressureDiffResult;
                 if (temppd < 0) temppd = -temppd;
-                temppd = PressureDiffConverter.UnitConvert(temppd, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.fromOut);
+                temppd = PressureDiffConverter.UnitConvert(temppd, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.ConvertFrom);
 
 
                 return ("Terminal (" + Term.nr + ")" + Environment.NewLine + "Flow: " + FlowArrow + " " + NumberFormater.Format(tempflow) +

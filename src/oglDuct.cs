@@ -82,11 +82,11 @@ namespace Contam_Results_Viewer
 
                 tempflow = Duct.Flow0Result;
                 if (tempflow < 0) tempflow = -tempflow;
-                tempflow = FlowConverter.UnitConvert(tempflow, MainWindowViewModel.project.FlowUnits, UnitDirection.fromOut);
+                tempflow = FlowConverter.UnitConvert(tempflow, MainWindowViewModel.project.FlowUnits, UnitDirection.ConvertFrom);
 
                 temppd = Duct.PressureDiffResult;
                 if (temppd < 0) temppd = -temppd;
-                temppd = PressureDiffConverter.UnitConvert(temppd, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.fromOut);
+                temppd = PressureDiffConverter.UnitConvert(temppd, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.ConvertFrom);
 
                 return ("Duct (" + Duct.nr + ")" + Environment.NewLine + "Flow: " + FlowArrow + " " + NumberFormater.Format(tempflow) +
                     " " + us.Flow[(int)MainWindowViewModel.project.FlowUnits] + Environment.NewLine + "Pd: " + DiffArrow + " " +

@@ -40,14 +40,9 @@ namespace ContamBase.nsUnits
 	{
 		/// <summary>From the internal SI value to the display unit.</summary>
 		ConvertFrom = 0,
-		From = 0,
-		FromInternal = 0,
-		fromOut = 0,
 
 		/// <summary>From the display unit to the internal SI value.</summary>
-		ConvertTo = 1,
-		To = 1,
-		ToInternal = 1
+		ConvertTo = 1
 	}
 
 	/// <summary>Display names of the units; a unit index (short) points into these arrays.</summary>
