@@ -45,33 +45,33 @@ namespace Contam_Results_Viewer
                     unitType = workingSpecies.GetConcUnitType();
                     switch (unitType)
                     {
-                        case UnitTypes.M:
+                        case UnitTypes.ConcentrationM:
                             units = unit.ConcentrationM[(int)workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.Unit_Convert_M(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
-                        case UnitTypes.MD:
+                        case UnitTypes.ConcentrationMD:
                             units = unit.ConcentrationMD[(int)workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.UnitConvert_All(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
-                        case UnitTypes.MP:
+                        case UnitTypes.ConcentrationMP:
                             units = unit.ConcentrationMP[(int)workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.Unit_Convert_MP(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
                         default:
-                        case UnitTypes.MDP:
+                        case UnitTypes.ConcentrationMDP:
                             units = unit.ConcentrationMDP[(int)workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.UnitConvert_All(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
-                        case UnitTypes.P:
+                        case UnitTypes.ConcentrationP:
                             units = unit.ConcentrationP[(int)workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.Unit_Convert_P(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
-                        case UnitTypes.N:
+                        case UnitTypes.ConcentrationN:
                             units = unit.ConcentrationN[(int)workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.Unit_Convert_N(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);

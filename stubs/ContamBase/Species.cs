@@ -66,10 +66,10 @@ namespace ContamBase.nsElements
 			bool molar = this.MolarMass > 0;
 			if (this.IsParticle)
 			{
-				return molar ? UnitTypes.MDP : UnitTypes.MP;
+				return molar ? UnitTypes.ConcentrationMDP : UnitTypes.ConcentrationMP;
 			}
 
-			return molar ? UnitTypes.MD : UnitTypes.M;
+			return molar ? UnitTypes.ConcentrationMD : UnitTypes.ConcentrationM;
 		}
 
 		public virtual ISpecies CreateNew()

@@ -184,7 +184,7 @@ namespace ContamBase.nsUnits
 
 	/// <summary>
 	/// Concentrations (internal kg of species per kg of air). The unit sets depend on the species
-	/// (UnitTypes M, MD, MP, MDP, P, N); the factors of ppm/ppb need the molar mass, those of particle
+	/// (UnitTypes ConcentrationM .. ConcentrationN); the factors of ppm/ppb need the molar mass, those of particle
 	/// counts the particle diameter and density of <see cref="SpeciesForConversion"/>.
 	/// </summary>
 	public class ConcentrationConverter : UnitConverterBase
@@ -250,17 +250,17 @@ namespace ContamBase.nsUnits
 		/// <summary>Converts with the unit set of SpeciesForConversion (M when none is set).</summary>
 		public static double UnitConvert(double value, short units, UnitDirection direction)
 		{
-			UnitTypes type = SpeciesForConversion != null ? SpeciesForConversion.GetConcUnitType() : UnitTypes.M;
+			UnitTypes type = SpeciesForConversion != null ? SpeciesForConversion.GetConcUnitType() : UnitTypes.ConcentrationM;
 			switch (type)
 			{
-				case UnitTypes.MD:
-				case UnitTypes.MDP:
+				case UnitTypes.ConcentrationMD:
+				case UnitTypes.ConcentrationMDP:
 					return UnitConvert_All(value, units, direction);
-				case UnitTypes.MP:
+				case UnitTypes.ConcentrationMP:
 					return Unit_Convert_MP(value, units, direction);
-				case UnitTypes.P:
+				case UnitTypes.ConcentrationP:
 					return Unit_Convert_P(value, units, direction);
-				case UnitTypes.N:
+				case UnitTypes.ConcentrationN:
 					return Unit_Convert_N(value, units, direction);
 				default:
 					return Unit_Convert_M(value, units, direction);
@@ -312,15 +312,15 @@ namespace ContamBase.nsUnits
 		{
 			switch (type)
 			{
-				case UnitTypes.MD:
+				case UnitTypes.ConcentrationMD:
 					return UnitsMD;
-				case UnitTypes.MP:
+				case UnitTypes.ConcentrationMP:
 					return UnitsMP;
-				case UnitTypes.MDP:
+				case UnitTypes.ConcentrationMDP:
 					return UnitsMDP;
-				case UnitTypes.P:
+				case UnitTypes.ConcentrationP:
 					return UnitsP;
-				case UnitTypes.N:
+				case UnitTypes.ConcentrationN:
 					return UnitsN;
 				default:
 					return UnitsM;

@@ -1,33 +1,26 @@
 // Stand-in for NIST's ContamBase library (written from its callers): unit kinds, directions and display names.
 namespace ContamBase.nsUnits
 {
-	/// <summary>Kinds of units. The concentration kinds M..N have a second name each (ConcentrationM..ConcentrationN).</summary>
+	/// <summary>Kinds of units.</summary>
 	public enum UnitTypes
 	{
 		/// <summary>Mass fractions only.</summary>
-		M = 0,
+		ConcentrationM = 0,
 
 		/// <summary>Mass fractions, mass per volume and ppm/ppb (molar mass known).</summary>
-		MD = 1,
+		ConcentrationMD = 1,
 
 		/// <summary>Mass fractions and particle counts.</summary>
-		MP = 2,
+		ConcentrationMP = 2,
 
 		/// <summary>All concentration units.</summary>
-		MDP = 3,
+		ConcentrationMDP = 3,
 
 		/// <summary>Particle counts only.</summary>
-		P = 4,
+		ConcentrationP = 4,
 
 		/// <summary>No conversion (kg/kg).</summary>
-		N = 5,
-
-		ConcentrationM = M,
-		ConcentrationMD = MD,
-		ConcentrationMP = MP,
-		ConcentrationMDP = MDP,
-		ConcentrationP = P,
-		ConcentrationN = N,
+		ConcentrationN = 5,
 
 		Pressure = 6,
 		Temperature = 7,
@@ -53,11 +46,11 @@ namespace ContamBase.nsUnits
 		public string[] Temperature = TemperatureConverter.UnitNames();
 		public string[] Density = DensityConverter.UnitNames();
 		public string[] Flow = FlowConverter.UnitNames();
-		public string[] ConcentrationM = ConcentrationConverter.UnitNames(UnitTypes.M);
-		public string[] ConcentrationMD = ConcentrationConverter.UnitNames(UnitTypes.MD);
-		public string[] ConcentrationMP = ConcentrationConverter.UnitNames(UnitTypes.MP);
-		public string[] ConcentrationMDP = ConcentrationConverter.UnitNames(UnitTypes.MDP);
-		public string[] ConcentrationP = ConcentrationConverter.UnitNames(UnitTypes.P);
-		public string[] ConcentrationN = ConcentrationConverter.UnitNames(UnitTypes.N);
+		public string[] ConcentrationM = ConcentrationConverter.UnitNames(UnitTypes.ConcentrationM);
+		public string[] ConcentrationMD = ConcentrationConverter.UnitNames(UnitTypes.ConcentrationMD);
+		public string[] ConcentrationMP = ConcentrationConverter.UnitNames(UnitTypes.ConcentrationMP);
+		public string[] ConcentrationMDP = ConcentrationConverter.UnitNames(UnitTypes.ConcentrationMDP);
+		public string[] ConcentrationP = ConcentrationConverter.UnitNames(UnitTypes.ConcentrationP);
+		public string[] ConcentrationN = ConcentrationConverter.UnitNames(UnitTypes.ConcentrationN);
 	}
 }
