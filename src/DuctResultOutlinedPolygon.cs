@@ -31,7 +31,7 @@ namespace Contam_Results_Viewer
                 {
                     dir1 += 3;
                 }
-                if (dir1 > Path.path_direction.SE)
+                if (dir1 > Path.path_direction.wlo)
                 {
                     dir1 -= 6;
                 }
@@ -40,22 +40,22 @@ namespace Contam_Results_Viewer
                 {
                     dir2 += 3;
                 }
-                if (dir2 > Path.path_direction.SE)
+                if (dir2 > Path.path_direction.wlo)
                 {
                     dir2 -= 6;
                 }
 
                 switch (dir1)
                 {
-                    case Path.path_direction.E:
-                    case Path.path_direction.SE:
+                    case Path.path_direction.wup:
+                    case Path.path_direction.wlo:
                         dir1String = "V";
                         break;
-                    case Path.path_direction.S:
+                    case Path.path_direction.wnw1:
                         dir1String = "<";
                         break;
-                    case Path.path_direction.N:
-                    case Path.path_direction.NE:
+                    case Path.path_direction.wna1:
+                    case Path.path_direction.wna2:
                         dir1String = "^";
                         break;
                     default:
@@ -65,15 +65,15 @@ namespace Contam_Results_Viewer
 
                 switch (dir2)
                 {
-                    case Path.path_direction.E:
-                    case Path.path_direction.SE:
+                    case Path.path_direction.wup:
+                    case Path.path_direction.wlo:
                         dir2String = "V";
                         break;
-                    case Path.path_direction.S:
+                    case Path.path_direction.wnw1:
                         dir2String = "<";
                         break;
-                    case Path.path_direction.N:
-                    case Path.path_direction.NE:
+                    case Path.path_direction.wna1:
+                    case Path.path_direction.wna2:
                         dir2String = "^";
                         break;
                     default:

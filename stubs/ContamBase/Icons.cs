@@ -120,16 +120,16 @@ namespace ContamBase.nsIcons
 	{
 		/// <summary>
 		/// Positive flow direction on the SketchPad. Six values in a cycle: the opposite direction is 3 further
-		/// (wrapping by 6). As drawn: wnw1 left, wna1/wna2 up, W right, wup/wlo down (both name sets are in use).
+		/// (wrapping by 6). As drawn: wnw1 left, wna1/wna2 up, W right, wup/wlo down.
 		/// </summary>
 		public enum path_direction
 		{
-			wnw1 = 0, S = 0,
-			wna1 = 1, N = 1,
-			wna2 = 2, NE = 2,
+			wnw1 = 0,
+			wna1 = 1,
+			wna2 = 2,
 			W = 3,
-			wup = 4, E = 4,
-			wlo = 5, SE = 5
+			wup = 4,
+			wlo = 5
 		}
 
 		public int nr;
