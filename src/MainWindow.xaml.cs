@@ -90,7 +90,7 @@ namespace Contam_Results_Viewer
 
         private void GlControl_MouseMove(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            System.Windows.Point point = new System.Windows.Point((double)e.X, (double)e.Y);
+            System.Windows.Point point = new System.Windows.Point(e.X, e.Y);
             vm.GLElement_GLMouseMove(sender, point, e.Button == System.Windows.Forms.MouseButtons.Left);
         }
 

@@ -1352,7 +1352,7 @@ namespace Contam_Results_Viewer
 
 				if (this.oneDZoneDisplay)
 				{
-					project.Results.ReadRz1(this.rz1FileName, ContamNumber, (IconList<Zone>)project.ZoneList);
+					project.Results.ReadRz1(this.rz1FileName, ContamNumber, project.ZoneList);
 				}
 			}
 
@@ -1513,8 +1513,8 @@ namespace Contam_Results_Viewer
 				this.rz1FileName = SimFileName.Substring(0, SimFileName.Length - 4) + ".rz1";
 				
 				// overrides any config file setting
-				if (!project.Results.ReadRxr(this.rxrFileName, (IconList<Zone>)project.ZoneList)
-				    && !project.Results.ReadRz1(this.rz1FileName, ContamNumber, (IconList<Zone>)project.ZoneList))
+				if (!project.Results.ReadRxr(this.rxrFileName, project.ZoneList)
+				    && !project.Results.ReadRz1(this.rz1FileName, ContamNumber, project.ZoneList))
 				{
 					this.oneDZoneDisplay = true;
 				}
@@ -1547,7 +1547,7 @@ namespace Contam_Results_Viewer
 				return false;
 			}
 
-			foreach (Zone z in (IconList<Zone>)project.ZoneList)
+			foreach (Zone z in project.ZoneList)
 			{
 				if (z.cdaxis > 0)
 				{
@@ -2109,7 +2109,7 @@ namespace Contam_Results_Viewer
 							}
 
 							fileOut.WriteLine("! units");
-							fileOut.WriteLine((int)contam.DefaultConcentrationUnits);
+							fileOut.WriteLine(contam.DefaultConcentrationUnits);
 							fileOut.WriteLine(" ");
 						}
 					}
@@ -2130,7 +2130,7 @@ namespace Contam_Results_Viewer
 					}
 
 					fileOut.WriteLine("! units");
-					fileOut.WriteLine((int)project.PressureUnits);
+					fileOut.WriteLine(project.PressureUnits);
 					fileOut.WriteLine(" ");
 
 					fileOut.WriteLine("!temperature info");
@@ -2149,7 +2149,7 @@ namespace Contam_Results_Viewer
 					}
 
 					fileOut.WriteLine("! units");
-					fileOut.WriteLine((int)project.TemperatureUnits);
+					fileOut.WriteLine(project.TemperatureUnits);
 					fileOut.WriteLine(" ");
 
 					fileOut.WriteLine("!density info");
@@ -2169,7 +2169,7 @@ namespace Contam_Results_Viewer
 					}
 
 					fileOut.WriteLine("! units");
-					fileOut.WriteLine((int)project.DensityUnits);
+					fileOut.WriteLine(project.DensityUnits);
 					fileOut.WriteLine(" ");
 
 					fileOut.WriteLine("!flow info");
@@ -2188,7 +2188,7 @@ namespace Contam_Results_Viewer
 					}
 
 					fileOut.WriteLine("! units");
-					fileOut.WriteLine((int)project.FlowUnits);
+					fileOut.WriteLine(project.FlowUnits);
 					fileOut.WriteLine(" ");
 				}
 			}

@@ -98,9 +98,9 @@ namespace Contam_Results_Viewer
                 value2String = PressureDiffConverter.UnitConvert(value2String, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.ConvertFrom);
 
                 return "Path (" + Path.nr.ToString() + ")" + Environment.NewLine + "Flow: " + dir1String + " " + NumberFormater.Format(value1String) + " " +
-                    unit.Flow[(int)(MainWindowViewModel.project.FlowUnits)] + Environment.NewLine +
+                    unit.Flow[MainWindowViewModel.project.FlowUnits] + Environment.NewLine +
                     "Pd: " + dir2String + " " + NumberFormater.Format(value2String) + " " +
-                    unit.PressureDifference[(int)(MainWindowViewModel.project.PressureDiffUnits)];
+                    unit.PressureDifference[MainWindowViewModel.project.PressureDiffUnits];
             }
             set
             {

@@ -95,8 +95,8 @@ namespace Contam_Results_Viewer
 
 
                 return ("Terminal (" + Term.nr + ")" + Environment.NewLine + "Flow: " + FlowArrow + " " + NumberFormater.Format(tempflow) +
-                   " " + us.Flow[(int)MainWindowViewModel.project.FlowUnits] + Environment.NewLine + "Pd: " + DiffArrow + " " +
-                   NumberFormater.Format(temppd) + " " + us.PressureDifference[(int)MainWindowViewModel.project.PressureDiffUnits]);
+                   " " + us.Flow[MainWindowViewModel.project.FlowUnits] + Environment.NewLine + "Pd: " + DiffArrow + " " +
+                   NumberFormater.Format(temppd) + " " + us.PressureDifference[MainWindowViewModel.project.PressureDiffUnits]);
             }
             set
             {

@@ -95,9 +95,9 @@ namespace Contam_Results_Viewer
 
 
                 return "Duct (" + Duct.nr.ToString() + ")" + Environment.NewLine + "Flow: " + dir1String + " " + NumberFormater.Format(value1String) + " " +
-                    unit.Flow[(int)(MainWindowViewModel.project.FlowUnits)] + Environment.NewLine +
+                    unit.Flow[MainWindowViewModel.project.FlowUnits] + Environment.NewLine +
                     "Pd: " + dir2String + " " + NumberFormater.Format(value2String) + " " +
-                    unit.PressureDifference[(int)(MainWindowViewModel.project.PressureDiffUnits)];
+                    unit.PressureDifference[MainWindowViewModel.project.PressureDiffUnits];
             }
             set
             {

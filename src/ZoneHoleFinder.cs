@@ -50,11 +50,11 @@ namespace Contam_Results_Viewer
             {
                 if (icon.icon == WALLICON)
                 {
-                    if (project.SketchArrays.Zones[(int)icon.row, icon.col - 1] > 0 && (!IsIconProcessed(icon.col, (int)icon.row)))
+                    if (project.SketchArrays.Zones[icon.row, icon.col - 1] > 0 && (!IsIconProcessed(icon.col, icon.row)))
                     {
                         List<Vector2> ZonePoints;
                         bool IsHole;
-                        if (FollowWall((int)icon.row, icon.col, out IsHole, out ZonePoints))
+                        if (FollowWall(icon.row, icon.col, out IsHole, out ZonePoints))
                         {
                             return true;
                         }
@@ -64,11 +64,11 @@ namespace Contam_Results_Viewer
                                 Hole h = new Hole();
                                 if (icon.col > 1)
                                 {
-                                    h.ZoneNumber = project.SketchArrays.Zones[(int)icon.row, icon.col - 1];
+                                    h.ZoneNumber = project.SketchArrays.Zones[icon.row, icon.col - 1];
                                 }
                                 else
                                 {
-                                    h.ZoneNumber = project.SketchArrays.Zones[icon.row - 1, (int)icon.col];
+                                    h.ZoneNumber = project.SketchArrays.Zones[icon.row - 1, icon.col];
                                 }
                                 h.Points = ZonePoints;
                                 Holes.Add(h);

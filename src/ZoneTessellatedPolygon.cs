@@ -46,33 +46,33 @@ namespace Contam_Results_Viewer
                     switch (unitType)
                     {
                         case UnitTypes.ConcentrationM:
-                            units = unit.ConcentrationM[(int)workingSpecies.DefaultConcentrationUnits];
+                            units = unit.ConcentrationM[workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.Unit_Convert_M(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
                         case UnitTypes.ConcentrationMD:
-                            units = unit.ConcentrationMD[(int)workingSpecies.DefaultConcentrationUnits];
+                            units = unit.ConcentrationMD[workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.UnitConvert_All(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
                         case UnitTypes.ConcentrationMP:
-                            units = unit.ConcentrationMP[(int)workingSpecies.DefaultConcentrationUnits];
+                            units = unit.ConcentrationMP[workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.Unit_Convert_MP(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
                         default:
                         case UnitTypes.ConcentrationMDP:
-                            units = unit.ConcentrationMDP[(int)workingSpecies.DefaultConcentrationUnits];
+                            units = unit.ConcentrationMDP[workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.UnitConvert_All(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
                         case UnitTypes.ConcentrationP:
-                            units = unit.ConcentrationP[(int)workingSpecies.DefaultConcentrationUnits];
+                            units = unit.ConcentrationP[workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.Unit_Convert_P(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
                         case UnitTypes.ConcentrationN:
-                            units = unit.ConcentrationN[(int)workingSpecies.DefaultConcentrationUnits];
+                            units = unit.ConcentrationN[workingSpecies.DefaultConcentrationUnits];
                             ConcentrationConverter.SpeciesForConversion = workingSpecies;
                             value = ConcentrationConverter.Unit_Convert_N(Zone.ConcentrationResults[MainWindowViewModel.ContamNumber - 1], workingSpecies.DefaultConcentrationUnits, UnitDirection.ConvertFrom);
                             break;
@@ -80,9 +80,9 @@ namespace Contam_Results_Viewer
                     }
                     conc = workingSpecies.Name + ": " + NumberFormater.Format(value) + " " + units + Environment.NewLine;
                 }
-                return "Zone (" + Zone.nr + ") " + Zone.Name + Environment.NewLine + conc + "T: " + NumberFormater.Format(TemperatureConverter.UnitConvert((double)Zone.TemperatureResult, MainWindowViewModel.project.TemperatureUnits, UnitDirection.ConvertFrom))+ " " +
-                    unit.Temperature[(int)(MainWindowViewModel.project.TemperatureUnits)] + Environment.NewLine + "P: " + NumberFormater.Format(PressureConverter.UnitConvert((double)Zone.PressureResult, MainWindowViewModel.project.PressureUnits, UnitDirection.ConvertFrom) ) + " " +
-                    unit.Pressure[(int)MainWindowViewModel.project.PressureUnits];
+                return "Zone (" + Zone.nr + ") " + Zone.Name + Environment.NewLine + conc + "T: " + NumberFormater.Format(TemperatureConverter.UnitConvert(Zone.TemperatureResult, MainWindowViewModel.project.TemperatureUnits, UnitDirection.ConvertFrom))+ " " +
+                    unit.Temperature[MainWindowViewModel.project.TemperatureUnits] + Environment.NewLine + "P: " + NumberFormater.Format(PressureConverter.UnitConvert(Zone.PressureResult, MainWindowViewModel.project.PressureUnits, UnitDirection.ConvertFrom) ) + " " +
+                    unit.Pressure[MainWindowViewModel.project.PressureUnits];
             }
             set 
             {

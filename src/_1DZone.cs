@@ -55,19 +55,19 @@ namespace Contam_Results_Viewer
             {
                 if (p.X > Xmax)
                 {
-                    Xmax = (float)p.X;
+                    Xmax = p.X;
                 }
                 if (p.X < Xmin)
                 {
-                    Xmin = (float)p.X;
+                    Xmin = p.X;
                 }
                 if (p.Y > Ymax)
                 {
-                    Ymax = (float)p.Y;
+                    Ymax = p.Y;
                 }
                 if (p.Y < Ymin)
                 {
-                    Ymin = (float)p.Y;
+                    Ymin = p.Y;
                 }
             }
         }

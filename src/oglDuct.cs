@@ -89,8 +89,8 @@ namespace Contam_Results_Viewer
                 temppd = PressureDiffConverter.UnitConvert(temppd, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.ConvertFrom);
 
                 return ("Duct (" + Duct.nr + ")" + Environment.NewLine + "Flow: " + FlowArrow + " " + NumberFormater.Format(tempflow) +
-                    " " + us.Flow[(int)MainWindowViewModel.project.FlowUnits] + Environment.NewLine + "Pd: " + DiffArrow + " " +
-                    NumberFormater.Format(temppd) + " " + us.PressureDifference[(int)MainWindowViewModel.project.PressureDiffUnits]);
+                    " " + us.Flow[MainWindowViewModel.project.FlowUnits] + Environment.NewLine + "Pd: " + DiffArrow + " " +
+                    NumberFormater.Format(temppd) + " " + us.PressureDifference[MainWindowViewModel.project.PressureDiffUnits]);
             }
             set
             {
