@@ -982,10 +982,10 @@ namespace Contam_Results_Viewer
 			this.BuildingSliceControls.Clear();
 
 			var bsv = new BuildingSliceControl(this.HudTextPrinter, this.HudFont, this, project.levels);
-			ObservableCollection<Range> Conconcentrationranges = null;
+			ObservableCollection<Range> ConcentrationRanges = null;
 			if (cCurrentContam != null)
 			{
-				Conconcentrationranges = cCurrentContam.ConcenRanges;
+				ConcentrationRanges = cCurrentContam.ConcenRanges;
 			}
 
 			bsv.BuildingSlice.LoadSlice(
@@ -999,7 +999,7 @@ namespace Contam_Results_Viewer
 				this.showTermFlows, 
 				this.showDuctFlows,
 				this.oneDZoneDisplay,
-				Conconcentrationranges,
+				ConcentrationRanges,
 				this.AnimController);  // level 0, which is primary
 			this.BuildingSliceControls.Insert(0, bsv);
 			bsv.CloseSlice += this.bsv_CloseSlice;
@@ -1656,10 +1656,10 @@ namespace Contam_Results_Viewer
 		public void AddBuildingLevelSlice()
 		{
 			var bsv = new BuildingSliceControl(this.HudTextPrinter, this.HudFont, this, project.levels);
-			ObservableCollection<Range> Conconcentrationranges = null;
+			ObservableCollection<Range> ConcentrationRanges = null;
 			if (cCurrentContam != null)
 			{
-				Conconcentrationranges = cCurrentContam.ConcenRanges;
+				ConcentrationRanges = cCurrentContam.ConcenRanges;
 			}
 
 			bsv.BuildingSlice.LoadSlice(
@@ -1673,7 +1673,7 @@ namespace Contam_Results_Viewer
 				this.showTermFlows, 
 				this.showDuctFlows, 
 				this.oneDZoneDisplay,
-				Conconcentrationranges,
+				ConcentrationRanges,
 				this.AnimController);  // level 0, which is primary
 			this.BuildingSliceControls.Add(bsv);
 			bsv.CloseSlice += this.bsv_CloseSlice;
@@ -1752,8 +1752,8 @@ namespace Contam_Results_Viewer
 				// It wouldn't make any sense if there was no .prj file
 				if (File.Exists(Filename.Substring(0, Filename.Length - 4) + ".sim"))
 				{
-					var firsttime = project.Results.SimOpen(Filename.Substring(0, Filename.Length - 4) + ".sim", project);
-					if (firsttime)
+					var simOpened = project.Results.SimOpen(Filename.Substring(0, Filename.Length - 4) + ".sim", project);
+					if (simOpened)
 					{
 						this.NewSimFile(Filename.Substring(0, Filename.Length - 4) + ".sim");
 					}
@@ -2416,27 +2416,27 @@ namespace Contam_Results_Viewer
 			MenuItem PickMenu = (MenuItem)sender;
 			MenuItem ParentMenu = (MenuItem)PickMenu.Parent;
 			var index = this.LevelMenus.IndexOf(ParentMenu);
-			var Slices = (BuildingSliceControl)this.BuildingSliceControls[index - 6];
+			var Slice = (BuildingSliceControl)this.BuildingSliceControls[index - 6];
 			var Lvl = PickLevelWrapper.PickALevel(project.levels);
-			Slices.SetLevel(Lvl);
+			Slice.SetLevel(Lvl);
 		}
 
 		private void leveldown_Click(object sender, RoutedEventArgs e)
 		{
-			MenuItem CloseMenu = (MenuItem)sender;
-			MenuItem ParentMenu = (MenuItem)CloseMenu.Parent;
+			MenuItem LevelDownMenu = (MenuItem)sender;
+			MenuItem ParentMenu = (MenuItem)LevelDownMenu.Parent;
 			var index = this.LevelMenus.IndexOf(ParentMenu);
-			var Slices = (BuildingSliceControl)this.BuildingSliceControls[index - 6];
-			Slices.LevelDown();
+			var Slice = (BuildingSliceControl)this.BuildingSliceControls[index - 6];
+			Slice.LevelDown();
 		}
 
 		private void levelup_Click(object sender, RoutedEventArgs e)
 		{
-			MenuItem CloseMenu = (MenuItem)sender;
-			MenuItem ParentMenu = (MenuItem)CloseMenu.Parent;
+			MenuItem LevelUpMenu = (MenuItem)sender;
+			MenuItem ParentMenu = (MenuItem)LevelUpMenu.Parent;
 			var index = this.LevelMenus.IndexOf(ParentMenu);
-			var Slices = (BuildingSliceControl)this.BuildingSliceControls[index - 6];
-			Slices.LevelUp();
+			var Slice = (BuildingSliceControl)this.BuildingSliceControls[index - 6];
+			Slice.LevelUp();
 		}
 
 		private void closelevel_Click(object sender, RoutedEventArgs e)
@@ -2444,8 +2444,8 @@ namespace Contam_Results_Viewer
 			MenuItem CloseMenu = (MenuItem)sender;
 			MenuItem ParentMenu = (MenuItem)CloseMenu.Parent;
 			var index = this.LevelMenus.IndexOf(ParentMenu);
-			var Slices = (BuildingSliceControl)this.BuildingSliceControls[index - 6];
-			Slices.CloseLevel();
+			var Slice = (BuildingSliceControl)this.BuildingSliceControls[index - 6];
+			Slice.CloseLevel();
 		}
 
 		private void openall_Click(object sender, RoutedEventArgs e)
@@ -2454,10 +2454,10 @@ namespace Contam_Results_Viewer
 			for (int level = 1; level <= project.levels.Count; level++)
 			{
 				var bsv = new BuildingSliceControl(this.HudTextPrinter, this.HudFont, this, project.levels);
-				ObservableCollection<Range> Conconcentrationranges = null;
+				ObservableCollection<Range> ConcentrationRanges = null;
 				if (cCurrentContam != null)
 				{
-					Conconcentrationranges = cCurrentContam.ConcenRanges;
+					ConcentrationRanges = cCurrentContam.ConcenRanges;
 				}
 
 				bsv.BuildingSlice.LoadSlice(
@@ -2471,7 +2471,7 @@ namespace Contam_Results_Viewer
 					this.showTermFlows, 
 					this.showDuctFlows,
 					this.oneDZoneDisplay,
-					Conconcentrationranges,
+					ConcentrationRanges,
 					this.AnimController);
 				this.BuildingSliceControls.Insert(0, bsv);
 				bsv.CloseSlice += this.bsv_CloseSlice;

@@ -81,25 +81,25 @@ namespace Contam_Results_Viewer
                         break;
                 }
 
-                double value1String = Path.Flow0Result;
-                if (value1String < 0)
+                double flowValue = Path.Flow0Result;
+                if (flowValue < 0)
                 {
-                    value1String = -value1String;
+                    flowValue = -flowValue;
                 }
-                value1String = FlowConverter.UnitConvert(value1String, MainWindowViewModel.project.FlowUnits, UnitDirection.ConvertFrom);
+                flowValue = FlowConverter.UnitConvert(flowValue, MainWindowViewModel.project.FlowUnits, UnitDirection.ConvertFrom);
 
 
-                double value2String = Path.PressureDiffResult;
-                if (value2String < 0)
+                double pressureDiffValue = Path.PressureDiffResult;
+                if (pressureDiffValue < 0)
                 {
-                    value2String = -value2String;
+                    pressureDiffValue = -pressureDiffValue;
                 }
                 
-                value2String = PressureDiffConverter.UnitConvert(value2String, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.ConvertFrom);
+                pressureDiffValue = PressureDiffConverter.UnitConvert(pressureDiffValue, MainWindowViewModel.project.PressureDiffUnits, UnitDirection.ConvertFrom);
 
-                return "Path (" + Path.nr.ToString() + ")" + Environment.NewLine + "Flow: " + dir1String + " " + NumberFormater.Format(value1String) + " " +
+                return "Path (" + Path.nr.ToString() + ")" + Environment.NewLine + "Flow: " + dir1String + " " + NumberFormater.Format(flowValue) + " " +
                     unit.Flow[MainWindowViewModel.project.FlowUnits] + Environment.NewLine +
-                    "Pd: " + dir2String + " " + NumberFormater.Format(value2String) + " " +
+                    "Pd: " + dir2String + " " + NumberFormater.Format(pressureDiffValue) + " " +
                     unit.PressureDifference[MainWindowViewModel.project.PressureDiffUnits];
             }
             set

@@ -218,7 +218,7 @@ namespace Contam_Results_Viewer
                     break;
                 case 3:
                     //HorizDistance_East
-                    float weirdscale = Zone.numberOfCells / width;
+                    float reversedXscale = Zone.numberOfCells / width;
 
                     for (float current = Xmax; current > Xmin; current--)
                     {
@@ -229,7 +229,7 @@ namespace Contam_Results_Viewer
                         for (int j = 0; j < ConcenRanges.Count; j++)
                         {
                             Range nextrange = ConcenRanges[j];
-                            if (Zone.cellData[(int)Math.Floor(weirdscale * (width - current + Xmin))] > nextrange.Bottom)
+                            if (Zone.cellData[(int)Math.Floor(reversedXscale * (width - current + Xmin))] > nextrange.Bottom)
                             {
                                 if (AnimationEnabled)
                                 {
@@ -255,7 +255,7 @@ namespace Contam_Results_Viewer
                     break;
                 case 4:
                     //HorizDistance_North
-                    float weirdscale2 = Zone.numberOfCells / height;
+                    float reversedYscale = Zone.numberOfCells / height;
                     for (float current = Ymax; current > Ymin; current--)
                     {
                         OpenGLViewModel._2D.Rectangle2D nextThing = (OpenGLViewModel._2D.Rectangle2D)individualThingsToDraw[index]; index++;
@@ -265,7 +265,7 @@ namespace Contam_Results_Viewer
                         for (int j = 0; j < ConcenRanges.Count; j++)
                         {
                             Range nextrange = ConcenRanges[j];
-                            if (Zone.cellData[(int)Math.Floor(weirdscale2 * (height - current + Ymin))] > nextrange.Bottom)
+                            if (Zone.cellData[(int)Math.Floor(reversedYscale * (height - current + Ymin))] > nextrange.Bottom)
                             {
                                 if (AnimationEnabled)
                                 {
