@@ -512,7 +512,7 @@ namespace Contam_Results_Viewer
                     }
                     else
                     {
-                        this.Title = "ContamRV - " + System.IO.Path.GetFileName(vm.PrjFilepath); ;
+                        this.Title = "ContamRV - " + System.IO.Path.GetFileName(vm.PrjFilepath);
                     }
                 }
             }

@@ -824,7 +824,7 @@ namespace Contam_Results_Viewer
 		}
 
 		/// <summary>
-		/// Athis gets called before the constructor.  
+		/// This gets called before the constructor.  
 		/// but we cant set any reference to the GL control because we don't 
 		/// have an instance of the viewmodel yet
 		/// </summary>
@@ -1595,12 +1595,8 @@ namespace Contam_Results_Viewer
 			{
 				// now that we have values, create the ranges
 				this.PressureRanges = Ranges.CreatePresureRanges(this.MaxPressureInfo.MaxAbs, Ranges.Scaling.Log10, 5, PressureConverter.UnitConvert, project.PressureUnits);
-				float HighestTemp = Ranges.HighestTemp;
-				float LowestTemp = Ranges.LowestTemp;
-				this.TemperatureRanges = Ranges.CreateRanges(HighestTemp, LowestTemp, Ranges.Scaling.Linear, 6, null, TemperatureConverter.UnitConvert, project.TemperatureUnits);
-				float HighestDensity = Ranges.HighestDensity;
-				float LowestDensity = Ranges.LowestDensity;
-				this.DensityRanges = Ranges.CreateRanges(HighestDensity, LowestDensity, Ranges.Scaling.Linear, 6, null, DensityConverter.UnitConvert, project.DensityUnits);
+				this.TemperatureRanges = Ranges.CreateRanges(Ranges.HighestTemp, Ranges.LowestTemp, Ranges.Scaling.Linear, 6, null, TemperatureConverter.UnitConvert, project.TemperatureUnits);
+				this.DensityRanges = Ranges.CreateRanges(Ranges.HighestDensity, Ranges.LowestDensity, Ranges.Scaling.Linear, 6, null, DensityConverter.UnitConvert, project.DensityUnits);
 			}
 			else
 			{
@@ -1789,7 +1785,6 @@ namespace Contam_Results_Viewer
 							}
 							else
 							{
-								string Noslash = System.IO.Path.GetFileName(this.cPrjFilepath);
 								this.simFilePath = string.Empty;
 								this.UpdateDisplay();
 							}
@@ -2320,7 +2315,7 @@ namespace Contam_Results_Viewer
 			Dialog.cboRow.SelectedIndex = 0;
 
 			bool? Result = Dialog.ShowDialog();
-			if (Result == true && Result == true)
+			if (Result == true)
 			{
 				int slicenumber = 0;
 				bool cross;
