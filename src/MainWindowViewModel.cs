@@ -1501,8 +1501,6 @@ namespace Contam_Results_Viewer
 			foreach (BuildingSliceControl Slice in this.BuildingSliceControls)
 			{
 				Slice.BuildingSlice.Zoom = this.zoom;  // Needed to set the glcontrols properly SIze
-				Slice.BuildingSlice.Zoom = this.zoom;  // Needed to set the glcontrols properly SIze
-				Slice.BuildingSlice.Zoom = this.zoom;  // Needed to set the glcontrols properly SIze
 			}
 
 			this.oneDZoneDisplay = false;
